@@ -1,0 +1,48 @@
+// The tests' one helper: each test starts from a new scene that the example builds, a new save folder and the
+// static fields of the game and of the engine's stand-in at their first values.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play {
+	/// <summary>A new game; before runs after the reset and before the scene starts (to write a save or set the screen).</summary>
+	public static Game New(Action before = null, string culture = "en-US") {
+		foreach (var type in typeof(main).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())) {
+			if (type.IsGenericTypeDefinition || type.Name.StartsWith("<")) continue;
+			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsInitOnly && !f.IsLiteral))
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (type.TypeInitializer == null) continue;
+			// Reflection does not run a type initializer twice: a dynamic method calls it again.
+			var again = new DynamicMethod("", null, null, type.Module, true);
+			var il = again.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			again.Invoke(null, null);
+		}
+		CultureInfo.CurrentUICulture = new CultureInfo(culture);
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+		Directory.CreateDirectory(Application.persistentDataPath);
+		before?.Invoke();
+		return new Game(Application.persistentDataPath);
+	}
+
+	/// <summary>A saved game, written by the game's own saveFileStt, and the scene started from it with its start window closed.</summary>
+	public static Game Saved(int level, int score = 0, bool levels = false, float volume = 1, main.GameLang lang = main.GameLang.EN) {
+		var game = New(() => {
+			main.sumCoin = score;
+			main.fastGame = levels;
+			main.volume = volume;
+			main.Lang = lang;
+			main.saveFileStt(level);
+		});
+		game.Do("press hideStartWin");
+		return game;
+	}
+}
