@@ -140,9 +140,9 @@ public class Game {
 
 	/// <summary>
 	/// Plays one command: tap COLUMN ROW, touch X Y, press METHOD [NUMBER], back or wait SECONDS; then lets the
-	/// frames run until the flashes are over.
+	/// frames run until the flashes are over, or for the seconds given.
 	/// </summary>
-	public void Do(string command) {
+	public void Do(string command, float seconds = 2f) {
 		string[] w = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		switch (w[0]) {
 			case "tap":
@@ -165,7 +165,7 @@ public class Game {
 				Console.WriteLine("unknown command: " + command);
 				return;
 		}
-		Frames(2f);
+		Frames(seconds);
 	}
 
 	static float Number(string s) {

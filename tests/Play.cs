@@ -45,4 +45,31 @@ public static class Play {
 		game.Do("press hideStartWin");
 		return game;
 	}
+
+	/// <summary>The state the game gave a cell, which it keeps private.</summary>
+	public static Element.myState State(this Element e) {
+		return (Element.myState)typeof(Element).GetField("stt", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(e);
+	}
+
+	/// <summary>A covered cell that fits, the field dealt again (creator.updateBonuses) until one does.</summary>
+	public static Element Find(this Game game, Func<Element, bool> fits) {
+		for (int deal = 0; deal < 200; deal++) {
+			var cell = game.Cells().FirstOrDefault(e => !e.isOpend && fits(e));
+			if (cell != null) return cell;
+			game.creator.updateBonuses();
+		}
+		throw new InvalidOperationException("no such cell was dealt");
+	}
+
+	public static void Tap(this Game game, Element e, float seconds = 2f) {
+		game.Do($"tap {e.myXY.x} {e.myXY.y}", seconds);
+	}
+
+	public static bool Covered(this Element e) {
+		return e.transform.Find("sqCover").GetComponent<SpriteRenderer>().color.a > 0;
+	}
+
+	public static bool IsHint(this Element e) {
+		return e.State() > Element.myState.Ball && e.State() < Element.myState.Plus;
+	}
 }
