@@ -215,7 +215,7 @@ public class Game {
 		s.AppendLine("    " + string.Concat(Enumerable.Range(0, columns).Select(c => " " + c)));
 		s.AppendLine("opened:" + opened);
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
-			s.AppendLine($"{text.name}: {text.text.Replace("\n", " ")}");
+			s.AppendLine($"{PathOf(text.transform)}: {text.text.Replace("\n", " ")}");
 		var field = GameObject.Find("fieldCreator").transform;
 		s.AppendLine("in front:" + string.Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>()
 			.Where(r => r.sortingOrder >= 4 && !Inside(r.transform, field)).Select(r => $" {r.name}({r.sortingOrder})"))
@@ -237,6 +237,10 @@ public class Game {
 		if (image != null) return image.name.Replace("(Clone)", "");
 		var bonus = e.general.FirstOrDefault(g => g.GetComponent<SpriteRenderer>().sortingOrder == 2);
 		return bonus != null ? bonus.name : "empty";
+	}
+
+	static string PathOf(Transform t) {
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
 	static bool Inside(Transform t, Transform ancestor) {

@@ -72,4 +72,10 @@ public static class Play {
 	public static bool IsHint(this Element e) {
 		return e.State() > Element.myState.Ball && e.State() < Element.myState.Plus;
 	}
+
+	/// <summary>A touch at a point of the world, as the camera shows it.</summary>
+	public static void Touch(this Game game, float x, float y) {
+		var p = Camera.main.WorldToScreenPoint(new Vector3(x, y) + Camera.main.transform.position);
+		game.Do(FormattableString.Invariant($"touch {p.x} {p.y}"));
+	}
 }
