@@ -530,7 +530,7 @@ public class creator : MonoBehaviour
 		// each try left. Example: coin 4, cnTry 2, REST_MULT 10 adds 24.
 		main.sumCoin = main.sumCoin + main.coin + (main.cnTry) * main.REST_MULT;
 		//next level on fast game
-		if (!main.fastGame && main.curLev + 1 == main.LEVELS && main.sumCoin >= main.levSum)
+		if (!main.fastGame && main.curLev == main.LEVELS)
 		{
 			main.fastGame = true;
 			main.coin = 0;
