@@ -393,6 +393,8 @@ public class main : MonoBehaviour {
 				Lang    = (GameLang)reader.ReadByte();
 				fastGame= reader.ReadBoolean();
 			}
+			// A save made after the last level holds LEVELS: taken as the last level, as toLevN does.
+			if (curLev == LEVELS) curLev = LEVELS - 1;
 			// Example: sumCoin 120 with levSum 300 shows "120 / 300". The level is shown 1-based,
 			// so curLev 0 shows "Level 1 / 25".
 			textCoins.text = sumCoin.ToString()+" / "+levSum;
