@@ -13,7 +13,7 @@ using Xunit;
 
 public static class Play {
 	/// <summary>A new game; before runs after the reset and before the scene starts (to write a save or set the screen).</summary>
-	public static Game New(Action before = null, string culture = "en-US") {
+	public static Game New(Action before = null, string culture = "en-US", int width = 1080, int height = 1920) {
 		foreach (var type in typeof(main).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())) {
 			if (type.IsGenericTypeDefinition || type.Name.StartsWith("<")) continue;
 			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsInitOnly && !f.IsLiteral))
@@ -27,6 +27,8 @@ public static class Play {
 			again.Invoke(null, null);
 		}
 		CultureInfo.CurrentUICulture = new CultureInfo(culture);
+		Screen.width = width;
+		Screen.height = height;
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
 		Directory.CreateDirectory(Application.persistentDataPath);
 		before?.Invoke();
@@ -34,14 +36,14 @@ public static class Play {
 	}
 
 	/// <summary>A saved game, written by the game's own saveFileStt, and the scene started from it with its start window closed.</summary>
-	public static Game Saved(int level, int score = 0, bool levels = false, float volume = 1, main.GameLang lang = main.GameLang.EN) {
+	public static Game Saved(int level, int score = 0, bool levels = false, float volume = 1, main.GameLang lang = main.GameLang.EN, int width = 1080, int height = 1920) {
 		var game = New(() => {
 			main.sumCoin = score;
 			main.fastGame = levels;
 			main.volume = volume;
 			main.Lang = lang;
 			main.saveFileStt(level);
-		});
+		}, width: width, height: height);
 		game.Do("press hideStartWin");
 		return game;
 	}
