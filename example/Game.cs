@@ -126,7 +126,7 @@ public class Game {
 		return cell;
 	}
 
-	public void Frames(float seconds) {
+	void Frames(float seconds) {
 		for (float t = 0; t < seconds - 0.001f && !Engine.quit; t += Engine.frameTime) Engine.Frame();
 	}
 

@@ -148,7 +148,7 @@ public class FieldTests {
 
 	[Fact]
 	public void WinningAFieldFlashesThenShowsAndSavesTheScore() {
-		var game = Play.Saved(0, score: 100);
+		var game = Play.Saved(0, score: 139);
 		var balls = Balls();
 		game.Tap(balls[0]);
 		game.Tap(balls[1], 0.5f);
@@ -159,10 +159,10 @@ public class FieldTests {
 		Assert.Equal(main.sttBtnNext.Win, main.sBtnNext);
 		Assert.Equal("20", main.textCoins2.text);
 		Assert.Equal("POINTS: 160", main.textOchki.text);
-		Assert.Equal("SCORE: 260", main.textSchet.text);
+		Assert.Equal("SCORE: 299", main.textSchet.text);
 		main.sumCoin = 0;
 		main.readFileStt();
-		Assert.Equal(260, main.sumCoin);
+		Assert.Equal(299, main.sumCoin);
 
 		game.Do("press onNextBtn");
 		Assert.Equal((14, 0, 0), (main.cnTry, main.coin, main.cnBall));

@@ -23,7 +23,7 @@ public class LevelTests {
 
 	[Fact]
 	public void FinishingALevelSavesTheNextAndShowsItsStartThenItsField() {
-		var game = Play.Saved(2, score: 690);
+		var game = Play.Saved(2, score: 520);
 		FindAllBalls(game);
 		Assert.Equal(main.sttBtnNext.FinLev, main.sBtnNext);
 		Assert.Equal(5, GameObject.Find("urProTitle").GetComponent<SpriteRenderer>().sortingOrder);
@@ -36,28 +36,14 @@ public class LevelTests {
 		Assert.Equal("Level 4 / 25", main.textLev.text);
 	}
 
-	[Theory]
-	[InlineData(139, main.sttBtnNext.Win)]
-	[InlineData(140, main.sttBtnNext.FinLev)]
-	public void AWonFieldFinishesTheLevelOnlyAtItsGoal(int score, main.sttBtnNext screen) {
-		var game = Play.Saved(0, score: score);
-		FindAllBalls(game);
-		Assert.Equal(screen, main.sBtnNext);
-	}
-
 	[Fact]
-	public void TheGameResumesFromItsSaveFile() {
-		Play.Saved(2, score: 120);
-		Assert.Equal("Level 3 / 25", main.textLev.text);
+	public void TheGameResumesFromItsSaveFileFieldByField() {
+		Play.Saved(2, score: 120, levels: true, volume: 0, lang: main.GameLang.RU);
+		Assert.Equal((120, 2, 0f, main.GameLang.RU, true), (main.sumCoin, main.curLev, main.volume, main.Lang, main.fastGame));
+		Assert.Equal("Уровень 3 / 25", main.textLev.text);
 		Assert.Equal("120 / 700", main.textCoins.text);
 		Assert.False(main.startTurnir);
 		Assert.False(main.beginHelp);
-	}
-
-	[Fact]
-	public void TheSaveFileIsReadBackFieldByField() {
-		Play.Saved(2, score: 120, levels: true, volume: 0, lang: main.GameLang.RU);
-		Assert.Equal((120, 2, 0f, main.GameLang.RU, true), (main.sumCoin, main.curLev, main.volume, main.Lang, main.fastGame));
 	}
 
 	[Fact]

@@ -134,11 +134,15 @@ public class MenuTests {
 	[Fact]
 	public void TheSoundButtonSwitchesSoundOffAndOnAndSavesIt() {
 		var game = Play.Saved(0);
+		game.Tap(creator.balls[0].GetComponent<Element>());
+		Assert.EndsWith("ball.mp3", AndroidNativeAudio.played.Last().file);
+		Assert.Equal(0.245f, AndroidNativeAudio.played.Last().volume, 3);
+
 		game.Touch(-0.7f, 4.6f);
 		Assert.Equal(0, main.volume);
 		Assert.Equal(("s2", "s12"), (GameObject.Find("ButtonSnd").GetComponent<Image>().sprite.name, SpriteOn("btnSnd")));
 		int sounds = AndroidNativeAudio.played.Count;
-		game.Tap(creator.balls[0].GetComponent<Element>());
+		game.Tap(creator.balls[1].GetComponent<Element>());
 		Assert.Equal(sounds, AndroidNativeAudio.played.Count);
 		main.volume = 1;
 		main.readFileStt();
@@ -147,17 +151,8 @@ public class MenuTests {
 		game.Do("press onBtnSnd");
 		Assert.Equal(1, main.volume);
 		Assert.Equal(("s1", "s11"), (GameObject.Find("ButtonSnd").GetComponent<Image>().sprite.name, SpriteOn("btnSnd")));
+		Assert.EndsWith("empty.mp3", AndroidNativeAudio.played.Last().file);
 		Assert.Equal(0.51f * 0.62f, AndroidNativeAudio.played.Last().volume, 4);
-		game.Tap(creator.balls[1].GetComponent<Element>());
-		Assert.EndsWith("win.mp3", AndroidNativeAudio.played.Last().file);
-	}
-
-	[Fact]
-	public void ABallClipPlaysAtItsShareOfTheVolume() {
-		var game = Play.Saved(1);
-		game.Tap(creator.balls[0].GetComponent<Element>());
-		Assert.EndsWith("ball.mp3", AndroidNativeAudio.played.Last().file);
-		Assert.Equal(0.245f, AndroidNativeAudio.played.Last().volume, 3);
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine {
 	public static class Engine {
 		public const float frameTime = 0.05f;
-		public static float time = 0f;
+		static float time = 0f;
 		public static bool quit = false;
 
 		internal static List<GameObject> objects = new List<GameObject>();
