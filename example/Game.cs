@@ -31,9 +31,9 @@ public class Game {
 		var emp = Make("emp", 0, 0, null);
 		main = emp.AddComponent<main>();
 		manager = emp.AddComponent<winScnManager>();
-		main.point3G = Row("point3G", -0.7f, 3.6f);
-		main.point4G = Row("point4G", -1.05f, 3.6f);
-		main.whiteSS = Row("whiteSS", -40, -40);
+		main.point3G = Row("point3G", -0.7f, 3.6f, 0.7f);
+		main.point4G = Row("point4G", -1.05f, 3.6f, 0.7f);
+		main.whiteSS = Row("whiteSS", -40, -40, 0);
 		manager.toChooseLev = Make("toChooseLev", -10, 0, null);
 		manager.toChooseLev.transform.position = new Vector3(-10, 0, -10);
 		foreach (var f in typeof(winScnManager).GetFields().Where(f => f.Name.StartsWith("ind")))
@@ -54,7 +54,7 @@ public class Game {
 		var field = Make("fieldCreator", 1.837f, 1.837f, workField.transform);
 		field.transform.localScale = new Vector3(3.6743f, 3.6743f, 1);
 		creator = field.AddComponent<creator>();
-		creator.prefElem = Cell();
+		creator.prefElem = CellPrefab();
 		foreach (var script in new MonoBehaviour[] { manager, creator })
 			foreach (var f in script.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite)))
 				f.SetValue(script, new Sprite { name = f.Name });
@@ -101,8 +101,8 @@ public class Game {
 		return go;
 	}
 
-	static GameObject[] Row(string name, float x, float y) {
-		return Enumerable.Range(0, 4).Select(i => Make(name + i, x + (x < -39 ? 0 : 0.7f * i), y, null)).ToArray();
+	static GameObject[] Row(string name, float x, float y, float step) {
+		return Enumerable.Range(0, 4).Select(i => Make(name + i, x + step * i, y, null)).ToArray();
 	}
 
 	/// <summary>An object that a fitting script scales until its child marker meets the screen's edge.</summary>
@@ -113,7 +113,7 @@ public class Game {
 	}
 
 	/// <summary>The cell prefab, kept outside the scene.</summary>
-	static GameObject Cell() {
+	static GameObject CellPrefab() {
 		var cell = Make("cell", 0, 0, null);
 		var element = cell.AddComponent<Element>();
 		Picture("block_phone", 0, 0, cell).GetComponent<SpriteRenderer>().sortingOrder = 1;
