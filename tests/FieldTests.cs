@@ -5,10 +5,6 @@ using Xunit;
 using State = Element.myState;
 
 public class FieldTests {
-	static Element[] Balls() {
-		return creator.balls.Select(b => b.GetComponent<Element>()).ToArray();
-	}
-
 	/// <summary>The source image in allImgHold of what an opened cell shows.</summary>
 	static GameObject ImageOf(Element cell) {
 		var clone = cell.transform.Cast<Transform>().First(t => t.name.EndsWith("(Clone)"));
@@ -42,7 +38,7 @@ public class FieldTests {
 	[Fact]
 	public void ABallGivesCoinsAndItsStarWithoutSpendingATry() {
 		var game = Play.Saved(0);
-		var ball = Balls()[0];
+		var ball = Play.Balls()[0];
 		game.Tap(ball);
 		Assert.Equal("14", main.tryText.text);
 		Assert.Equal("10", main.textCoin.text);
@@ -77,7 +73,7 @@ public class FieldTests {
 		var game = Play.Saved(4);
 		for (int deal = 0; deal < 20; deal++) {
 			foreach (var hint in game.Cells().Where(e => e.IsHint()))
-				Assert.Contains(Balls(), ball => (hint.getColor() == Element.myColor.White || ball.getColor() == hint.getColor()) && InLine(hint, ball));
+				Assert.Contains(Play.Balls(), ball => (hint.getColor() == Element.myColor.White || ball.getColor() == hint.getColor()) && InLine(hint, ball));
 			game.creator.updateBonuses();
 		}
 	}
@@ -107,7 +103,7 @@ public class FieldTests {
 	public void X2DoublesTheCoins() {
 		var game = Play.Saved(5);
 		var x2 = game.Find(e => e.State() == State.x2);
-		game.Tap(Balls()[0]);
+		game.Tap(Play.Balls()[0]);
 		game.Tap(x2);
 		Assert.Equal(20, main.coin);
 		Assert.Equal(main.TRY - 1, main.cnTry);
@@ -149,7 +145,7 @@ public class FieldTests {
 	[Fact]
 	public void WinningAFieldFlashesThenShowsAndSavesTheScore() {
 		var game = Play.Saved(0, score: 139);
-		var balls = Balls();
+		var balls = Play.Balls();
 		game.Tap(balls[0]);
 		game.Tap(balls[1], 0.5f);
 		var other = game.Cells().First(e => e.Covered());
@@ -174,9 +170,9 @@ public class FieldTests {
 	[Fact]
 	public void TheLastBallWinsOnTheLastTry() {
 		var game = Play.Saved(2);
-		var fig = game.Find(f => f.State() == State.figStl && Balls().Any(b => Next(game, b, f) != null));
-		var last = Balls().First(b => Next(game, b, fig) != null);
-		foreach (var ball in Balls().Where(b => b != last)) game.Tap(ball);
+		var fig = game.Find(f => f.State() == State.figStl && Play.Balls().Any(b => Next(game, b, f) != null));
+		var last = Play.Balls().First(b => Next(game, b, fig) != null);
+		foreach (var ball in Play.Balls().Where(b => b != last)) game.Tap(ball);
 		main.cnTry = 2;
 		game.Tap(fig);
 		game.Tap(Next(game, last, fig));
@@ -196,13 +192,13 @@ public class FieldTests {
 	public void LosingAFieldShowsTheBallsAndTakesThePenaltyNeverBelowZero() {
 		var game = Play.Saved(12, score: 5);
 		foreach (var cell in game.Cells().Where(e => e.State() == State.None).Take(5).ToArray()) game.Tap(cell);
-		Assert.False(Balls()[0].Covered());
+		Assert.False(Play.Balls()[0].Covered());
 		Assert.Equal(main.sttBtnNext.Lose, main.sBtnNext);
 		Assert.Equal("POINTS: -10", main.textOchkiLose.text);
 		Assert.Equal("SCORE: 0", main.textSchetLose.text);
 		game.Do("press onNextBtn");
 		Assert.Equal(5, main.cnTry);
-		Assert.True(Balls()[0].Covered());
+		Assert.True(Play.Balls()[0].Covered());
 	}
 
 	[Fact]

@@ -6,19 +6,13 @@ using Xunit;
 
 public class LevelTests {
 	static void FindAllBalls(Game game) {
-		foreach (var ball in creator.balls.ToArray()) game.Tap(ball.GetComponent<Element>());
+		foreach (var ball in Play.Balls()) game.Tap(ball);
 	}
 
 	/// <summary>The save file read back by the game's own readFileStt.</summary>
 	static (int level, int score, bool levels) Saved() {
 		main.readFileStt();
 		return (main.curLev, main.sumCoin, main.fastGame);
-	}
-
-	static bool CameraOn(string marker) {
-		var a = GameObject.Find(marker).transform.position;
-		var b = Camera.main.transform.position;
-		return Mathf.Abs(a.x - b.x) < 0.01f && Mathf.Abs(a.y - b.y) < 0.01f;
 	}
 
 	[Fact]
@@ -65,7 +59,7 @@ public class LevelTests {
 		Assert.Equal((0, 0, true), Saved());
 
 		game.Do("press hideKuboktWin");
-		Assert.True(CameraOn("toChooseLev"));
+		Assert.True(Play.CameraOn("toChooseLev"));
 		game.Do("press toLev5");
 		Assert.Equal(("Goal: 1000", "Level 5"), (main.TextEE.text, main.TextUr.text));
 		Assert.Equal((4, 7 * 7), (main.curLev, game.Cells().Length));
@@ -78,7 +72,7 @@ public class LevelTests {
 		var game = Play.Saved(0, score: 290, levels: true);
 		FindAllBalls(game);
 		game.Do("press onNextBtn");
-		Assert.True(CameraOn("toChooseLev"));
+		Assert.True(Play.CameraOn("toChooseLev"));
 		game.Do("press toLevN 25");
 		Assert.Equal(24, main.curLev);
 	}

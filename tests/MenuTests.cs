@@ -16,10 +16,6 @@ public class MenuTests {
 		return GameObject.Find("CanvasStartE/" + button).GetComponent<Image>().sprite.name;
 	}
 
-	static bool Near(Vector3 a, Vector3 b) {
-		return Mathf.Abs(a.x - b.x) < 0.01f && Mathf.Abs(a.y - b.y) < 0.01f;
-	}
-
 	[Fact]
 	public void TheStartWindowOpensFromThePlayAreaAndHidesTheBanner() {
 		var game = Play.Saved(0);
@@ -46,7 +42,7 @@ public class MenuTests {
 	public void ANewGameWithNoProgressGoesToTheTournamentStart() {
 		var game = Play.New();
 		game.Do("press onNewGame");
-		Assert.True(Near(GameObject.Find("toStartTur").transform.position, Camera.main.transform.position));
+		Assert.True(Play.CameraOn("toStartTur"));
 		Assert.True(GameObject.Find("toStartT").GetComponent<scalerVerticUni>().enabled);
 		Assert.EndsWith("win.mp3", AndroidNativeAudio.played.Last().file);
 		game.Do("press StartTour");
@@ -69,7 +65,7 @@ public class MenuTests {
 		game.Do("press restartTour");
 		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "fnbstt.dat")));
 		Assert.Equal((0, 0, true), (main.curLev, main.sumCoin, main.startTurnir));
-		Assert.True(Near(GameObject.Find("toStartTur").transform.position, Camera.main.transform.position));
+		Assert.True(Play.CameraOn("toStartTur"));
 	}
 
 	[Fact]
@@ -97,7 +93,7 @@ public class MenuTests {
 	public void TheHelpPagesCycleAndGoBackToTheField() {
 		var game = Play.Saved(0);
 		game.Touch(2.1f, 4.6f);
-		Assert.True(Near(GameObject.Find("toHelpEn").transform.position, Camera.main.transform.position));
+		Assert.True(Play.CameraOn("toHelpEn"));
 		Assert.Equal(4, game.manager.indGreen1.GetComponent<SpriteRenderer>().sortingOrder);
 		foreach (int page in new[] { 2, 3, 4, 1 }) {
 			game.Touch(0, 0);
@@ -108,7 +104,7 @@ public class MenuTests {
 		game.Do("press sethelpPage 5");
 		Assert.Equal(4, game.manager.indGreen1.GetComponent<SpriteRenderer>().sortingOrder);
 		game.Do("press toBasePos");
-		Assert.True(Near(new Vector3(0, 0), Camera.main.transform.position));
+		Assert.True(Play.CameraAt(new Vector3(0, 0)));
 		Assert.False(winScnManager.sttHelp);
 	}
 
@@ -134,7 +130,7 @@ public class MenuTests {
 	[Fact]
 	public void TheSoundButtonSwitchesSoundOffAndOnAndSavesIt() {
 		var game = Play.Saved(0);
-		game.Tap(creator.balls[0].GetComponent<Element>());
+		game.Tap(Play.Balls()[0]);
 		Assert.EndsWith("ball.mp3", AndroidNativeAudio.played.Last().file);
 		Assert.Equal(0.245f, AndroidNativeAudio.played.Last().volume, 3);
 
@@ -142,7 +138,7 @@ public class MenuTests {
 		Assert.Equal(0, main.volume);
 		Assert.Equal(("s2", "s12"), (GameObject.Find("ButtonSnd").GetComponent<Image>().sprite.name, SpriteOn("btnSnd")));
 		int sounds = AndroidNativeAudio.played.Count;
-		game.Tap(creator.balls[1].GetComponent<Element>());
+		game.Tap(Play.Balls()[1]);
 		Assert.Equal(sounds, AndroidNativeAudio.played.Count);
 		main.volume = 1;
 		main.readFileStt();
@@ -175,12 +171,12 @@ public class MenuTests {
 		var game = Play.Saved(0, levels: true);
 		game.Do("press onBtnHelp");
 		game.Do("back");
-		Assert.True(Near(new Vector3(0, 0), Camera.main.transform.position));
+		Assert.True(Play.CameraAt(new Vector3(0, 0)));
 		game.Do("press toChooseLevel");
-		Assert.True(Near(GameObject.Find("toChooseLev").transform.position, Camera.main.transform.position));
+		Assert.True(Play.CameraOn("toChooseLev"));
 		game.Do("back");
 		Assert.True(main.levStartWin);
-		Assert.True(Near(new Vector3(0, 0), Camera.main.transform.position));
+		Assert.True(Play.CameraAt(new Vector3(0, 0)));
 	}
 
 	[Fact]

@@ -80,4 +80,18 @@ public static class Play {
 		var p = Camera.main.WorldToScreenPoint(new Vector3(x, y) + Camera.main.transform.position);
 		game.Do(FormattableString.Invariant($"touch {p.x} {p.y}"));
 	}
+
+	public static Element[] Balls() {
+		return creator.balls.Select(b => b.GetComponent<Element>()).ToArray();
+	}
+
+	/// <summary>Whether the camera is on that marker's place.</summary>
+	public static bool CameraOn(string marker) {
+		return CameraAt(GameObject.Find(marker).transform.position);
+	}
+
+	public static bool CameraAt(Vector3 place) {
+		var camera = Camera.main.transform.position;
+		return Mathf.Abs(place.x - camera.x) < 0.01f && Mathf.Abs(place.y - camera.y) < 0.01f;
+	}
 }
