@@ -216,13 +216,13 @@ public class FieldTests {
 		var opened = game.Cells()[0];
 		game.Tap(opened);
 		game.Do("press onLight");
-		Assert.All(game.Cells().Where(e => e != opened), e => Assert.Equal(145 / 255f, e.transform.Find("sqCover").GetComponent<SpriteRenderer>().color.a));
+		Assert.All(game.Cells().Where(e => e != opened), e => Assert.Equal(145 / 255f, e.CoverAlpha()));
 		Assert.False(opened.Covered());
 		game.Do("press onLight");
-		Assert.All(game.Cells().Where(e => e != opened), e => Assert.Equal(1f, e.transform.Find("sqCover").GetComponent<SpriteRenderer>().color.a));
+		Assert.All(game.Cells().Where(e => e != opened), e => Assert.Equal(1f, e.CoverAlpha()));
 		game.Do("press onLight");
 		game.Do("press Restart");
-		Assert.All(game.Cells(), e => Assert.Equal(145 / 255f, e.transform.Find("sqCover").GetComponent<SpriteRenderer>().color.a));
+		Assert.All(game.Cells(), e => Assert.Equal(145 / 255f, e.CoverAlpha()));
 	}
 
 	[Fact]

@@ -67,8 +67,12 @@ public static class Play {
 		game.Do($"tap {e.myXY.x} {e.myXY.y}", seconds);
 	}
 
+	public static float CoverAlpha(this Element e) {
+		return e.transform.Find("sqCover").GetComponent<SpriteRenderer>().color.a;
+	}
+
 	public static bool Covered(this Element e) {
-		return e.transform.Find("sqCover").GetComponent<SpriteRenderer>().color.a > 0;
+		return e.CoverAlpha() > 0;
 	}
 
 	public static bool IsHint(this Element e) {
