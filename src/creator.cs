@@ -2402,7 +2402,7 @@ public class creator : MonoBehaviour
 						break;
 					}
 				} while (count++ < N);
-				if (count < N)
+				if (count <= N)
 				{
 					hVQ++;
 				}
@@ -2418,7 +2418,7 @@ public class creator : MonoBehaviour
 						break;
 					}
 				} while (count++ < N);
-				if (count < N)
+				if (count <= N)
 				{
 					hGQ++;
 				}
@@ -2486,9 +2486,9 @@ public class creator : MonoBehaviour
 			break;
 		}
 
-		// count reaches N only when every try hit an occupied cell. The last candidate is dropped
-		// so no tile is written over another.
-		if (count == N)
+		// When every try hit an occupied cell, the last candidate is still taken. It is dropped so
+		// no tile is written over another.
+		if (P.x >= 0 && P.y >= 0 && P.x < N && P.y < M && activities[P.x, P.y])
 		{
 			P.x = -1;
 			P.y = -1;

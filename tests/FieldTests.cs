@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using State = Element.myState;
@@ -76,6 +78,31 @@ public class FieldTests {
 				Assert.Contains(Play.Balls(), ball => (hint.getColor() == Element.myColor.White || ball.getColor() == hint.getColor()) && InLine(hint, ball));
 			game.creator.updateBonuses();
 		}
+	}
+
+	/// <summary>The engine stand-in's random numbers, given in turn.</summary>
+	class Given : System.Random {
+		readonly Queue<int> numbers;
+		public Given(IEnumerable<int> numbers) { this.numbers = new Queue<int>(numbers); }
+		public override int Next(int min, int max) { return numbers.Dequeue(); }
+	}
+
+	[Fact]
+	public void AHintsSearchPlacesNothingWhenEveryTryIsTakenAndKeepsAFreeCellFoundOnTheLastTry() {
+		var game = Play.Saved(0);
+		var taken = (bool[,])typeof(creator).GetField("activities", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.creator);
+		for (int x = 0; x < main.N; x++) taken[x, 0] = true;
+		Func<IEnumerable<int>, Point> rowHint = tries => {
+			typeof(UnityEngine.Random).GetField("random", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Given(tries));
+			return (Point)typeof(creator).GetMethod("resolvePosition", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(game.creator, new object[] { new Point(0, 0), State.Str });
+		};
+		var tries = Enumerable.Repeat(1, main.N);
+		var none = rowHint(tries.Append(2));
+		Assert.Equal((-1, -1), (none.x, none.y));
+		taken[2, 0] = false;
+		var found = rowHint(tries.Append(2));
+		Assert.Equal((2, 0), (found.x, found.y));
 	}
 
 	[Fact]
