@@ -2103,7 +2103,7 @@ public class creator : MonoBehaviour
 			break;
 
 		case Element.myState.Down:
-			if (ball.y < N - 1)
+			if (ball.y < M - 1)
 			{
 				do
 				{
