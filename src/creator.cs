@@ -2509,7 +2509,7 @@ public class creator : MonoBehaviour
 		case 1:
 
 			y0 = y0 - dist;
-			if (y0 > 0 && !activities[x0, y0])
+			if (y0 >= 0 && !activities[x0, y0])
 			{
 				P.x = x0;
 				P.y = y0;
@@ -2536,7 +2536,7 @@ public class creator : MonoBehaviour
 		case 4:
 
 			x0 = x0 - dist;
-			if (x0 > 0 && !activities[x0, y0])
+			if (x0 >= 0 && !activities[x0, y0])
 			{
 				P.x = x0;
 				P.y = y0;
