@@ -379,9 +379,6 @@ public class main : MonoBehaviour {
 		string path = Path.Combine (Application.persistentDataPath, "fnbstt.dat");
 		if (File.Exists (path)) {
 			string curStr1;
-			// Lang byte 0 is RU, as declared in GameLang.
-			if((byte)Lang==0) curStr1 = "Уровень ";
-			else curStr1 = "Level ";
 
 			// The read order must match the write order in saveFileStt exactly: Int32 sumCoin,
 			// Int32 level, Single volume, Byte Lang, Boolean fastGame. If a field is added to one
@@ -393,6 +390,9 @@ public class main : MonoBehaviour {
 				Lang    = (GameLang)reader.ReadByte();
 				fastGame= reader.ReadBoolean();
 			}
+			// Lang byte 0 is RU, as declared in GameLang.
+			if((byte)Lang==0) curStr1 = "Уровень ";
+			else curStr1 = "Level ";
 			// A save made after the last level holds LEVELS: taken as the last level, as toLevN does.
 			if (curLev == LEVELS) curLev = LEVELS - 1;
 			// Example: sumCoin 120 with levSum 300 shows "120 / 300". The level is shown 1-based,
