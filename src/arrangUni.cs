@@ -89,9 +89,8 @@ public class arrangUni : MonoBehaviour {
 			done = true;
 
 		} else {
-			// This branch never sets done, so Update copies the target's position every frame and
-			// anything waiting on Done never proceeds.
 			transform.position = position.transform.position;
+			done = true;
 		}
 
        

@@ -56,7 +56,7 @@ public class ScreenTests {
 		Assert.Equal(new Vector3(1, 2), afterHelp.transform.position);
 		Assert.Equal(new Vector3(1, 2), afterThat.transform.position);
 		Assert.Equal(new Vector3(3, 4), follower.transform.position);
-		Assert.False(follower.Done);
+		Assert.True(follower.Done);
 
 		game.Do("press onBtnHelp");
 		Assert.Equal(new Vector3(World(0, 0).x, World(0, 0).y, 1), afterHelp.transform.position);
