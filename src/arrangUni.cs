@@ -37,13 +37,6 @@ public class arrangUni : MonoBehaviour {
 					high = Screen.height;
 					width = Screen.width;
 
-					// Keeps high as the longer side in either orientation, e.g. 1920x1080 gives
-					// high 1920, width 1080.
-					if (width > high) {
-						high = Screen.width;
-						width = Screen.height;
-					}
-
 					switch (pos) {
 					case Location.LeftUp:					
 						x = Camera.main.ScreenToWorldPoint (new Vector3 (0, 0, 0)).x;

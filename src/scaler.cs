@@ -19,13 +19,6 @@ public class scaler : MonoBehaviour
         {
             high = Screen.height;
             width = Screen.width;
-            // Uses the shorter side as width so a landscape reading still yields portrait bounds.
-            if (width > high)
-            {
-                float q = high;
-                high = width;
-                width = q;
-            }
             x1 = Camera.main.ScreenToWorldPoint(new Vector3(width, 0, 0)).x;
             y1 = GameObject.Find("dnPosOfUp").transform.position.y;
             // Pins this object's x to the left screen edge so scaling grows rightward toward x1.

@@ -480,14 +480,8 @@ public class winScnManager : MonoBehaviour {
 		main.hideBan();
         fieldCreator.GetComponent<creator>().emptySound();
         int hh;
-		// hh is the larger screen side. For example, 1080 x 1920 gives 1920. It is used as the
-		// screen-space y of the top edge for upTclPos.
-		if (Screen.height > Screen.width) {
-			hh = Screen.height;
-		}
-		else {
-			hh = Screen.width;
-		}
+		// hh is the screen's height, the screen-space y of the top edge for upTclPos.
+		hh = Screen.height;
 		TCLWin = true;
 		mainCmr.transform.position = toChooseLev.transform.position;
         GameObject.Find("upTclPos").transform.position = new Vector3(GameObject.Find("upTclPos").transform.position.x,

@@ -68,11 +68,13 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void ALevelFinishedInLevelsModeGoesBackToTheSelection() {
-		var game = Play.Saved(0, score: 290, levels: true);
+	public void ALevelFinishedInLevelsModeGoesBackToTheSelectionWithItsTitleAtTheTop() {
+		var game = Play.Saved(0, score: 290, levels: true, width: 1920, height: 1080);
+		game.Do("wait 4");
 		FindAllBalls(game);
 		game.Do("press onNextBtn");
 		Assert.True(Play.CameraOn("toChooseLev"));
+		Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(0, 1080, 0)).y, GameObject.Find("upTclPos").transform.position.y);
 		game.Do("press toLevN 25");
 		Assert.Equal(24, main.curLev);
 	}

@@ -35,8 +35,7 @@ public class ScreenTests {
 		var game = Play.New(width: width, height: height);
 		var arranged = Enum.GetValues<Location>().Where(l => l != Location.None).Select(l => Arranged(l)).ToArray();
 		game.Do("wait 0.1");
-		float shorter = Math.Min(width, height), longer = Math.Max(width, height);
-		float left = World(0, 0).x, right = World(shorter, 0).x, top = World(0, longer).y, bottom = World(0, 0).y;
+		float left = World(0, 0).x, right = World(width, 0).x, top = World(0, height).y, bottom = World(0, 0).y;
 		var expected = new[] { (left, top), (right, top), (left, bottom), (right, bottom), (0, 2), (1, 0), (1, top), (1, bottom) };
 		for (int i = 0; i < arranged.Length; i++) {
 			Assert.True(arranged[i].Done);
@@ -86,9 +85,10 @@ public class ScreenTests {
 	[Theory]
 	[InlineData(3, 1080, 2400)]
 	[InlineData(22, 1200, 1600)]
+	[InlineData(0, 1920, 1080)]
 	public void TheFieldFitsTheScreenAndATouchReachesTheCellUnderIt(int level, int width, int height) {
 		var game = Play.Saved(0, width: width, height: height);
-		game.Do($"press toLevN {level}");
+		game.Do($"press toLevN {level}", 6);
 		var field = GameObject.Find("WorkFieldPos").transform;
 		var last = game.Cell(main.N - 1, main.M - 1);
 		Assert.True(moveField.complitedd);
