@@ -562,7 +562,7 @@ public class creator : MonoBehaviour
 		{
 			try
 			{
-				main.TextEE.text = main.generalText[(int)main.Lang, 1] + main.levPar[main.curLev, 4]; //steps
+				main.TextEE.text = main.generalText[(int)main.Lang, 1] + main.levPar[main.curLev, (byte)main.levParEnm.LevSum]; //steps
 				main.TextUr.text = main.generalText[(int)main.Lang, 2] + (main.curLev + 1); //уровень
 				main.TextUs.text = main.levNames[(int)main.Lang, main.curLev]; //hard
 				playClip("levStart");
@@ -584,7 +584,7 @@ public class creator : MonoBehaviour
 
 		try
 		{
-			main.TextEE.text = main.generalText[(int)main.Lang, 1] + main.levPar[lev, 4]; //steps
+			main.TextEE.text = main.generalText[(int)main.Lang, 1] + main.levPar[lev, (byte)main.levParEnm.LevSum]; //steps
 			main.TextUr.text = main.generalText[(int)main.Lang, 2] + (lev + 1); //уровень
 			main.TextUs.text = main.levNames[(int)main.Lang, lev]; //hard
 			playClip("levStart");
@@ -674,7 +674,7 @@ public class creator : MonoBehaviour
 
 
 	/// <summary>
-	/// Lose: the field's coins are dropped and levPar[lev, 21] points are taken from the total,
+	/// Lose: the field's coins are dropped and levPar[lev, Deduct] points are taken from the total,
 	/// never going below 0. Example: sumCoin 15 and a penalty of 20 gives 0.
 	/// </summary>
 	public static void winPorogOn()
@@ -702,15 +702,15 @@ public class creator : MonoBehaviour
 		proigr.GetComponent < SpriteRenderer > ().sortingOrder = 5;
 
 		main.coin = 0;
-		if (main.levPar[main.curLev, 21] > 0)
+		if (main.levPar[main.curLev, (byte)main.levParEnm.Deduct] > 0)
 		{
-			main.textOchkiLose.text = main.generalText[(int)main.Lang, 10] + " -" + main.levPar[main.curLev, 21];
+			main.textOchkiLose.text = main.generalText[(int)main.Lang, 10] + " -" + main.levPar[main.curLev, (byte)main.levParEnm.Deduct];
 		}
 		else
 		{
 			main.textOchkiLose.text = main.generalText[(int)main.Lang, 10] + " 0";
 		}
-		main.sumCoin = main.sumCoin - main.levPar[main.curLev, 21];
+		main.sumCoin = main.sumCoin - main.levPar[main.curLev, (byte)main.levParEnm.Deduct];
 		if (main.sumCoin < 0)
 		{
 			main.sumCoin = 0;
@@ -1929,54 +1929,54 @@ public class creator : MonoBehaviour
 		if (clr == Element.myColor.Blue)
 		{
 
-			if (main.levPar[main.curLev, 14] > 0)
+			if (main.levPar[main.curLev, (byte)main.levParEnm.plusMAX] > 0)
 			{
-				int br = UnityEngine.Random.Range(main.levPar[main.curLev, 13], main.levPar[main.curLev, 14] + 1);
+				int br = UnityEngine.Random.Range(main.levPar[main.curLev, (byte)main.levParEnm.plusMIN], main.levPar[main.curLev, (byte)main.levParEnm.plusMAX] + 1);
 				for (int i = 0; i < br; i++)
 				{
 					setStt(Element.myState.Plus);
 				}
 			}
 
-			if (main.levPar[main.curLev, 8] > 0)
+			if (main.levPar[main.curLev, (byte)main.levParEnm.minusMAX] > 0)
 			{
-				int br = UnityEngine.Random.Range(main.levPar[main.curLev, 7], main.levPar[main.curLev, 8] + 1);
+				int br = UnityEngine.Random.Range(main.levPar[main.curLev, (byte)main.levParEnm.minusMIN], main.levPar[main.curLev, (byte)main.levParEnm.minusMAX] + 1);
 				for (int i = 0; i < br; i++)
 				{
 					setStt(Element.myState.Minus);
 				}
 			}
 
-			if (main.levPar[main.curLev, 16] > 0)
+			if (main.levPar[main.curLev, (byte)main.levParEnm.coinMAX] > 0)
 			{
-				int br = UnityEngine.Random.Range(main.levPar[main.curLev, 15], main.levPar[main.curLev, 16] + 1);
+				int br = UnityEngine.Random.Range(main.levPar[main.curLev, (byte)main.levParEnm.coinMIN], main.levPar[main.curLev, (byte)main.levParEnm.coinMAX] + 1);
 				for (int i = 0; i < br; i++)
 				{
 					setStt(Element.myState.coin);
 				}
 			}
 
-			if (main.levPar[main.curLev, 20] > 0)
+			if (main.levPar[main.curLev, (byte)main.levParEnm.smMAX] > 0)
 			{
-				int br = UnityEngine.Random.Range(main.levPar[main.curLev, 19], main.levPar[main.curLev, 20] + 1);
+				int br = UnityEngine.Random.Range(main.levPar[main.curLev, (byte)main.levParEnm.smMIN], main.levPar[main.curLev, (byte)main.levParEnm.smMAX] + 1);
 				for (int i = 0; i < br; i++)
 				{
 					setStt(Element.myState.smile);
 				}
 			}
 
-			if (main.levPar[main.curLev, 18] > 0)
+			if (main.levPar[main.curLev, (byte)main.levParEnm.x2MAX] > 0)
 			{
-				int br = UnityEngine.Random.Range(main.levPar[main.curLev, 17], main.levPar[main.curLev, 18] + 1);
+				int br = UnityEngine.Random.Range(main.levPar[main.curLev, (byte)main.levParEnm.x2MIN], main.levPar[main.curLev, (byte)main.levParEnm.x2MAX] + 1);
 				for (int i = 0; i < br; i++)
 				{
 					setStt(Element.myState.x2);
 				}
 			}
 
-			if (main.levPar[main.curLev, 10] > 0)
+			if (main.levPar[main.curLev, (byte)main.levParEnm.figMAX] > 0)
 			{
-				int br = UnityEngine.Random.Range(main.levPar[main.curLev, 9], main.levPar[main.curLev, 10] + 1);
+				int br = UnityEngine.Random.Range(main.levPar[main.curLev, (byte)main.levParEnm.figMIN], main.levPar[main.curLev, (byte)main.levParEnm.figMAX] + 1);
 				for (int i = 0; i < br; i++)
 				{
 					// About 40% figStl, then about 30% figStr, and the rest figCross.
@@ -1997,14 +1997,14 @@ public class creator : MonoBehaviour
 			}
 		}
 
-		// levPar[lev, 6] turns on the normal hint set and levPar[lev, 12] the extra "White" set.
+		// levPar[lev, baseMAX] turns on the normal hint set and levPar[lev, whMAX] the extra "White" set.
 		// White is a static flag read by setBase, so it must be reset right after the call.
-		if (main.levPar[main.curLev, 6] > 0)
+		if (main.levPar[main.curLev, (byte)main.levParEnm.baseMAX] > 0)
 		{
 			setBase(clr);
 		}
 
-		if (main.levPar[main.curLev, 12] > 0)
+		if (main.levPar[main.curLev, (byte)main.levParEnm.whMAX] > 0)
 		{
 			White = true;
 			setBase(clr);

@@ -523,25 +523,23 @@ public class winScnManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// Copies one row of levPar into the game state and resets coins. Column 2 goes to N, column 1
-	/// to M, 0 to TRY, 3 to BALL, 4 to levSum, 5 and 6 to the base range, and 11 and 12 to the wh
-	/// range.
+	/// Copies one row of levPar into the game state and resets coins.
 	/// </summary>
 	private void setLevPar(int i) {
-		main.N = main.levPar[i, 2];
-		main.M = main.levPar[i, 1];
+		main.N = main.levPar[i, (byte)main.levParEnm.N];
+		main.M = main.levPar[i, (byte)main.levParEnm.M];
 		main.curLev = i;
 		main.sumCoin = 0;
 		main.coin = 0;
-		main.TRY = main.levPar[i, 0];
-		main.BALL = main.levPar[i, 3];
-		main.levSum = main.levPar[i, 4];
+		main.TRY = main.levPar[i, (byte)main.levParEnm.Try];
+		main.BALL = main.levPar[i, (byte)main.levParEnm.Ball];
+		main.levSum = main.levPar[i, (byte)main.levParEnm.LevSum];
 
-		main.baseMIN = main.levPar[i, 5];
-		main.baseMAX = main.levPar[i, 6];
+		main.baseMIN = main.levPar[i, (byte)main.levParEnm.baseMIN];
+		main.baseMAX = main.levPar[i, (byte)main.levParEnm.baseMAX];
 
-		main.whMIN = main.levPar[i, 11];
-		main.whMAX = main.levPar[i, 12];
+		main.whMIN = main.levPar[i, (byte)main.levParEnm.whMIN];
+		main.whMAX = main.levPar[i, (byte)main.levParEnm.whMAX];
 	}
 
 
