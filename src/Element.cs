@@ -151,10 +151,10 @@ public class Element : MonoBehaviour {
 		stt = s;
 		if (stt != myState.None)
 		{
-			// States 14 to 20 (N1 to N7) always keep their own colour. Every other state except
+			// N1 to N7 always keep their own colour. Every other state except
 			// Ball switches to the white prefab, and to White as its colour, while creator.White
 			// is set.
-			if ((int)stt >= 14 && (int)stt <= 20)
+			if (stt >= myState.N1 && stt <= myState.N7)
 			{
 				switch (color)
 				{
@@ -183,7 +183,7 @@ public class Element : MonoBehaviour {
 				switch (color)
 				{
 				case myColor.Blue:
-					if (((int) stt != 0) & creator.White)
+					if ((stt != myState.Ball) && creator.White)
 					{
 						color = myColor.White;
 						tmpCurrent=Instantiate(main.whiteState[(int) stt], transform.position,transform.rotation, transform);
@@ -197,7 +197,7 @@ public class Element : MonoBehaviour {
 					tmpCurrent.gameObject.tag = "toDestroy";
 					break;
 				case myColor.Green:
-					if (((int) stt != 0) & creator.White)
+					if ((stt != myState.Ball) && creator.White)
 					{
 						color = myColor.White;
 						tmpCurrent=Instantiate(main.whiteState[(int) stt], transform.position,transform.rotation, transform);
@@ -211,7 +211,7 @@ public class Element : MonoBehaviour {
 					tmpCurrent.gameObject.tag = "toDestroy";
 					break;
 				case (myColor.Red):
-					if (((int) stt != 0) & creator.White)
+					if ((stt != myState.Ball) && creator.White)
 					{
 						color = myColor.White;
 						tmpCurrent=Instantiate(main.whiteState[(int) stt], transform.position,transform.rotation, transform);
@@ -225,7 +225,7 @@ public class Element : MonoBehaviour {
 					tmpCurrent.gameObject.tag = "toDestroy";
 					break;
 				case (myColor.Violet):
-					if (((int) stt != 0) && creator.White)
+					if ((stt != myState.Ball) && creator.White)
 					{
 						color = myColor.White;
 						tmpCurrent=Instantiate(main.whiteState[(int) stt], transform.position,transform.rotation, transform);

@@ -390,8 +390,7 @@ public class main : MonoBehaviour {
 				Lang    = (GameLang)reader.ReadByte();
 				fastGame= reader.ReadBoolean();
 			}
-			// Lang byte 0 is RU, as declared in GameLang.
-			if((byte)Lang==0) curStr1 = "Уровень ";
+			if(Lang==GameLang.RU) curStr1 = "Уровень ";
 			else curStr1 = "Level ";
 			// A save made after the last level holds LEVELS: taken as the last level, as toLevN does.
 			if (curLev == LEVELS) curLev = LEVELS - 1;
@@ -502,20 +501,16 @@ public class main : MonoBehaviour {
 					tmpHelp.transform.position = new Vector3 (30,30,0);
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 2;
 					
-					// Values 14 to 20 pick distance images 1 to 7. Lower values pick the ball or
-					// the line, arrow and diagonal hints from the same array.
-					if((int)stt>=14 && (int)stt<=20) {
-						tmpHelp = blueState[(int)stt];
-					} else tmpHelp = blueState[(int)stt];
+					// N1 to N7 pick distance images 1 to 7, lower values the ball or the line,
+					// arrow and diagonal hints, all from the same array.
+					tmpHelp = blueState[(int)stt];
 					tmpHelp.transform.position = posHlpSqu.transform.position;
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 4;
 					break;
 				case Element.myColor.Green:
 					tmpHelp.transform.position = new Vector3 (30,30,0);
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 2;
-					if((int)stt>=14 && (int)stt<=20) {
-						tmpHelp = greenState[(int)stt];
-					} else tmpHelp = greenState[(int)stt];
+					tmpHelp = greenState[(int)stt];
 					tmpHelp.transform.position = posHlpSqu.transform.position;
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 4;
 					break;
@@ -523,9 +518,7 @@ public class main : MonoBehaviour {
 					tmpHelp.transform.position = new Vector3 (30,30,0);
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 2;
 					
-					if((int)stt>=14 && (int)stt<=20) {
-						tmpHelp = redState[(int)stt];
-					} else tmpHelp = redState[(int)stt];
+					tmpHelp = redState[(int)stt];
 					tmpHelp.transform.position = posHlpSqu.transform.position;
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 4;
 					break;
@@ -533,9 +526,7 @@ public class main : MonoBehaviour {
 					tmpHelp.transform.position = new Vector3 (30,30,0);
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 2;
 					
-					if((int)stt>=14 && (int)stt<=20) {
-						tmpHelp = purpleState[(int)stt];
-					} else tmpHelp = purpleState[(int)stt];
+					tmpHelp = purpleState[(int)stt];
 					tmpHelp.transform.position = posHlpSqu.transform.position;
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 4;
 					break;
@@ -543,10 +534,10 @@ public class main : MonoBehaviour {
 					tmpHelp.transform.position = new Vector3 (30,30,0);
 					
 					tmpHelp.GetComponent<SpriteRenderer>().sortingOrder = 2;					
-					// whiteState has only 14 slots, so states 14 to 20 are not indexed. In that
+					// whiteState has only 14 slots, so N1 to N7 are not indexed. In that
 					// case tmpHelp keeps the previous image, which is then moved back into the
 					// help square.
-					if((int)stt<14 || (int)stt>20)
+					if(stt<Element.myState.N1 || stt>Element.myState.N7)
 						tmpHelp = whiteState[(int)stt];
 					else 
 						Debug.Log("white number!");

@@ -269,9 +269,9 @@ public class winScnManager : MonoBehaviour {
 	}
 	public void setMainLang() {
         string LevStr;
-        // Language value 0 gets the Russian label. For example, curLev 0 with LEVELS 25 reads
+        // RU gets the Russian label. For example, curLev 0 with LEVELS 25 reads
         // "Level 1 / 25".
-        if ((byte)main.Lang == 0)
+        if (main.Lang == main.GameLang.RU)
         {
             LevStr = "Уровень ";
         }
