@@ -162,19 +162,19 @@ public class Element : MonoBehaviour {
 					// Prefab arrays are indexed by state value, so each array needs an entry at
 					// every index a cell can be given.
 					tmpCurrent=Instantiate(main.blueState[(int) stt], transform.position,transform.rotation, transform);
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				case myColor.Green:
 					tmpCurrent=Instantiate(main.greenState[(int) stt], transform.position,transform.rotation, transform);
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				case (myColor.Red):
 					tmpCurrent=Instantiate(main.redState[(int) stt], transform.position,transform.rotation, transform);
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				case (myColor.Violet):
 					tmpCurrent=Instantiate(main.purpleState[(int) stt], transform.position,transform.rotation, transform);
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				}
 			}
@@ -194,7 +194,7 @@ public class Element : MonoBehaviour {
 						tmpCurrent=Instantiate(main.blueState[(int) stt], transform.position,transform.rotation, transform);
 						
 					}
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				case myColor.Green:
 					if ((stt != myState.Ball) && creator.White)
@@ -208,7 +208,7 @@ public class Element : MonoBehaviour {
 					{
 						tmpCurrent=Instantiate(main.greenState[(int) stt], transform.position,transform.rotation, transform);
 					}
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				case (myColor.Red):
 					if ((stt != myState.Ball) && creator.White)
@@ -222,7 +222,7 @@ public class Element : MonoBehaviour {
 						tmpCurrent=Instantiate(main.redState[(int) stt], transform.position,transform.rotation, transform);
 						
 					}
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				case (myColor.Violet):
 					if ((stt != myState.Ball) && creator.White)
@@ -235,7 +235,7 @@ public class Element : MonoBehaviour {
 					{
 						tmpCurrent=Instantiate(main.purpleState[(int) stt], transform.position,transform.rotation, transform);
 					}
-					tmpCurrent.gameObject.tag = "toDestroy";
+					tmpCurrent.tag = "toDestroy";
 					break;
 				}
 			}

@@ -260,7 +260,7 @@ public class creator : MonoBehaviour
 
 		if (platform == RuntimePlatform.Android)
 		{
-			int streamId = AndroidNativeAudio.play(idName, main.volume * realVl, main.volume * realVl, 1, 0, 1f);
+			AndroidNativeAudio.play(idName, main.volume * realVl, main.volume * realVl, 1, 0, 1f);
 		}
 		else
 		{
@@ -528,7 +528,7 @@ public class creator : MonoBehaviour
 		main.btnNextActive = true;
 		// Score carried into the level start screen: coins of this field plus REST_MULT points for
 		// each try left. Example: coin 4, cnTry 2, REST_MULT 10 adds 24.
-		main.sumCoin = main.sumCoin + main.coin + (main.cnTry) * main.REST_MULT;
+		main.sumCoin = main.sumCoin + main.coin + main.cnTry * main.REST_MULT;
 		//next level on fast game
 		if (!main.fastGame && main.curLev == main.LEVELS)
 		{
@@ -628,8 +628,8 @@ public class creator : MonoBehaviour
 		// total and saved.
 		main.cnGame++;
 		//coins
-		int curScore = main.coin + (main.cnTry) * main.REST_MULT;
-		int scoreSumm = main.sumCoin + main.coin + (main.cnTry) * main.REST_MULT;
+		int curScore = main.coin + main.cnTry * main.REST_MULT;
+		int scoreSumm = main.sumCoin + main.coin + main.cnTry * main.REST_MULT;
 
 		main.sBtnNext = main.sttBtnNext.Win;
 		GameObject.Find("win1").GetComponent < SpriteRenderer > ().sortingOrder = 4;
@@ -2071,8 +2071,6 @@ public class creator : MonoBehaviour
 		int count = 0;
 
 		Point P = new Point(-1, -1);
-		P.x = -1;
-		P.y = -1;
 
 		switch (s)
 		{

@@ -8,7 +8,6 @@ public class scaler : MonoBehaviour
     public static bool completed;
     public static bool completed1;
     private RuntimePlatform platform = Application.platform;
-    private float high;
     private float width;
     private float x1;
     private float y1;
@@ -17,7 +16,6 @@ public class scaler : MonoBehaviour
     {
         if (platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer)
         {
-            high = Screen.height;
             width = Screen.width;
             x1 = Camera.main.ScreenToWorldPoint(new Vector3(width, 0, 0)).x;
             y1 = GameObject.Find("dnPosOfUp").transform.position.y;

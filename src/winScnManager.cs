@@ -185,8 +185,8 @@ public class winScnManager : MonoBehaviour {
 		// hideAYS moves it to y = -15, out of view.
 		GameObject.Find("toAYSwin").transform.position = new Vector3(0f, 0f, -10f);
 		GameObject.Find("TextAYS").GetComponent<Text>().text = main.generalText[(int)main.Lang, 4];
-		tY.GetComponent<Text>().text = main.generalText[(int)main.Lang, 5];
-		tN.GetComponent<Text>().text = main.generalText[(int)main.Lang, 6];
+		tY.text = main.generalText[(int)main.Lang, 5];
+		tN.text = main.generalText[(int)main.Lang, 6];
 	}
 
 	public void hideAYS() {
@@ -479,13 +479,11 @@ public class winScnManager : MonoBehaviour {
 		}
 		main.hideBan();
         fieldCreator.GetComponent<creator>().emptySound();
-        int hh;
-		// hh is the screen's height, the screen-space y of the top edge for upTclPos.
-		hh = Screen.height;
 		TCLWin = true;
 		mainCmr.transform.position = toChooseLev.transform.position;
+		// upTclPos goes to the screen's top edge.
         GameObject.Find("upTclPos").transform.position = new Vector3(GameObject.Find("upTclPos").transform.position.x,
-                 mainCmr.ScreenToWorldPoint(new Vector3(0f, hh, 0f)).y, 0f);
+                 mainCmr.ScreenToWorldPoint(new Vector3(0f, Screen.height, 0f)).y, 0f);
        
             float pnt1 = GameObject.Find("TCLUpDnPos").transform.position.y;
         float pnt2 = GameObject.Find("TCLBtnUpPos").transform.position.y;

@@ -44,8 +44,6 @@ namespace UnityEngine {
 		public bool activeSelf { get; private set; } = true;
 		internal List<Component> components = new List<Component>();
 
-		public GameObject gameObject { get { return this; } }
-
 		public GameObject(string name, params Type[] components) {
 			this.name = name;
 			transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
