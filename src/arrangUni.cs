@@ -27,7 +27,7 @@ public class arrangUni : MonoBehaviour {
 	void Start () {
 	}
 
-	void arange () {
+	void arrange () {
         
         if (position == null) {
 		
@@ -93,17 +93,17 @@ public class arrangUni : MonoBehaviour {
 	void Update () {
 		if (!done) {
 			if (mustBeforeAU == null && mustBeforeSU == null) {
-				arange ();
+				arrange ();
 			} else if (mustBeforeAU != null && mustBeforeSU != null) {
 				// When both prerequisites are set, both must finish; each object needs its
 				// component, or GetComponent returns null and this throws.
 				if (mustBeforeAU.GetComponent<arrangUni> ().Done && mustBeforeSU.GetComponent<scaleUni>().completed) {
-					arange ();
+					arrange ();
 				}
 			} else if (mustBeforeAU != null && mustBeforeAU.GetComponent<arrangUni> ().Done) {
-				arange ();
+				arrange ();
 			} else if (mustBeforeSU != null && mustBeforeSU.GetComponent<scaleUni>().completed) {
-				arange ();
+				arrange ();
 			}
 		}
 	}

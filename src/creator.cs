@@ -57,7 +57,7 @@ public class creator : MonoBehaviour
 	public Sprite finR;
 	public Sprite finE;
 
-	GameObject fff1;
+	GameObject begHelpPointer;
 	GameObject helpTouchBord;
 	GameObject[,] objs;
 	public static List<GameObject> balls;
@@ -69,7 +69,7 @@ public class creator : MonoBehaviour
 
 
 	static GameObject btnNext;
-	bool takeWhatWant;
+	bool boundsTaken;
 
 	private static Dictionary<string, int> clipIds;
 
@@ -81,7 +81,7 @@ public class creator : MonoBehaviour
 	//ball,empty,kub,level,minus,plus,smile,win,x2,hint
 
 	int idball;
-	int idepm;
+	int idemp;
 	int idkub;
 	int idlbeg;
 	int idwin;
@@ -115,7 +115,7 @@ public class creator : MonoBehaviour
 		try
 		{
 			idball = AndroidNativeAudio.load("Android Native Audio/ball.mp3");
-			idepm = AndroidNativeAudio.load("Android Native Audio/empty.mp3");
+			idemp = AndroidNativeAudio.load("Android Native Audio/empty.mp3");
 			idfig = AndroidNativeAudio.load("Android Native Audio/fig.mp3");
 			idhint = AndroidNativeAudio.load("Android Native Audio/hint.mp3");
 			idkub = AndroidNativeAudio.load("Android Native Audio/kub.mp3");
@@ -170,7 +170,7 @@ public class creator : MonoBehaviour
 		levFinis = GameObject.Find("urProTitle");
 
 
-		fff1 = GameObject.Find("fff1");
+		begHelpPointer = GameObject.Find("fff1");
 
 		Element.onTouch += onSoundTouch;
 
@@ -242,7 +242,7 @@ public class creator : MonoBehaviour
 		switch (s)
 		{
 		case "ball":  realVl = 0.48f; idName = idball;    break;
-		case "empty": realVl = 0.62f; idName = idepm;     break;
+		case "empty": realVl = 0.62f; idName = idemp;     break;
 		case "kubok": realVl = 0.72f; idName = idkub;     break;
 		case "levBeg":realVl = 0.55f; idName = idlbeg;    break;
 		case "win":   realVl = 0.60f; idName = idwin;     break;
@@ -326,13 +326,13 @@ public class creator : MonoBehaviour
 
 		switch (n)
 		{
-		case 0:	fff1.transform.position = objs[1, main.M - 2].GetComponent < Element > ().getPosition(); break;
+		case 0:	begHelpPointer.transform.position = objs[1, main.M - 2].GetComponent < Element > ().getPosition(); break;
 
-		case 1: fff1.transform.position = GameObject.Find("pointBH2").transform.position; break;
-		case 2: fff1.transform.position = GameObject.Find("pointBH3").transform.position; break;
-		case 3: fff1.transform.position = GameObject.Find("pointBH4").transform.position; break;
+		case 1: begHelpPointer.transform.position = GameObject.Find("pointBH2").transform.position; break;
+		case 2: begHelpPointer.transform.position = GameObject.Find("pointBH3").transform.position; break;
+		case 3: begHelpPointer.transform.position = GameObject.Find("pointBH4").transform.position; break;
 
-		case 4:	fff1.transform.position = GameObject.Find("pointBH5").transform.position; break;
+		case 4:	begHelpPointer.transform.position = GameObject.Find("pointBH5").transform.position; break;
 		}
 	}
 	/// <summary>
@@ -358,8 +358,8 @@ public class creator : MonoBehaviour
 		scaler.completed = false;
 		scaler.completed1 = false;
 		moveField.stopMove = false;
-		moveField.complitedd = false;
-		takeWhatWant = false;
+		moveField.completed = false;
+		boundsTaken = false;
 
 		if (objs != null)
 		{
@@ -859,11 +859,11 @@ public class creator : MonoBehaviour
 		main.numBegHelp = 0;
 		main.beginHelp = false;
 		GameObject.Find("LevFin").GetComponent < SpriteRenderer > ().sortingOrder = -2;
-		fff1.transform.position = new Vector3(-20, -40, 10);
+		begHelpPointer.transform.position = new Vector3(-20, -40, 10);
 		main.TextBegH.text = string.Empty;
 		main.sBtnNext = main.sttBtnNext.None;
 		main.btnNextActive = false;
-		fff1.transform.position = new Vector3(-20, -40, 10);
+		begHelpPointer.transform.position = new Vector3(-20, -40, 10);
 	}
 
 
@@ -882,12 +882,12 @@ public class creator : MonoBehaviour
 		// Bounds are read only once per field, after moveField reports the move is done, and not
 		// while the level start screen is shown. On the first level the step-by-step help starts
 		// here.
-		if (moveField.complitedd && !takeWhatWant)
+		if (moveField.completed && !boundsTaken)
 		{
 			if (main.beginHelp && !main.levStartWin)
 			{
 				onChangeNMnew();
-				takeWhatWant = true;
+				boundsTaken = true;
 				main.numBegHelp = 0;
 				begHelp(main.numBegHelp);
 				main.btnNextActive = true;
@@ -896,7 +896,7 @@ public class creator : MonoBehaviour
 			else if (!main.levStartWin)
 			{
 				onChangeNMnew();
-				takeWhatWant = true;
+				boundsTaken = true;
 			}
 
 		}
@@ -1436,7 +1436,7 @@ public class creator : MonoBehaviour
 		main.mustOpenStr = false;
 		main.mustOpenCrs = false;
 		//check prev
-		if (takeWhatWant)
+		if (boundsTaken)
 		{
 			if (main.BALL == 1)
 			{
@@ -1624,21 +1624,21 @@ public class creator : MonoBehaviour
 
 		if (bStr && UnityEngine.Random.Range(0.1f, 1.1f) < 0.55f)
 		{
-			bool br1 = false;
+			bool placed = false;
 			if (UnityEngine.Random.Range(0.1f, 1.1f) < 0.55f)
 			{
-				br1 = setStt(clr, Element.myState.Str);
+				placed = setStt(clr, Element.myState.Str);
 			}
 			else if (posBall.x < N / 2)
 			{
-				br1 = setStt(clr, Element.myState.Left);
+				placed = setStt(clr, Element.myState.Left);
 			}
 			else
 			{
-				br1 = setStt(clr, Element.myState.Right);
+				placed = setStt(clr, Element.myState.Right);
 			}
 
-			if (br1)
+			if (placed)
 			{
 				hGQ++;
 				br--;
@@ -1646,21 +1646,21 @@ public class creator : MonoBehaviour
 		}
 		else
 		{
-			bool br1 = false;
+			bool placed = false;
 			if (UnityEngine.Random.Range(0.1f, 1.1f) < 0.55f)
 			{
-				br1 = setStt(clr, Element.myState.Col);
+				placed = setStt(clr, Element.myState.Col);
 			}
 			else if (posBall.y < M / 2)
 			{
-				br1 = setStt(clr, Element.myState.Up);
+				placed = setStt(clr, Element.myState.Up);
 			}
 			else
 			{
-				br1 = setStt(clr, Element.myState.Down);
+				placed = setStt(clr, Element.myState.Down);
 			}
 
-			if (br1)
+			if (placed)
 			{
 				hVQ++;
 				br--;
@@ -1702,17 +1702,17 @@ public class creator : MonoBehaviour
 
 		if (bCross)
 		{
-			bool br2 = false;
+			bool placed = false;
 			if (UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f)
 			{
-				br2 = setStt(clr, Element.myState.Dig2);
+				placed = setStt(clr, Element.myState.Dig2);
 			}
 			else
 			{
-				br2 = setStt(clr, Element.myState.Dig1);
+				placed = setStt(clr, Element.myState.Dig1);
 			}
 
-			if (br2)
+			if (placed)
 			{
 				br--;
 			}
@@ -1722,22 +1722,22 @@ public class creator : MonoBehaviour
 		// most three of them.
 		if (br > 2 && !White)
 		{
-			int br3 = 3;
+			int numbersLeft = 3;
 			for (int i = 1; i < br; i++)
 			{
-				bool br4 = false;
+				bool placed = false;
 
 				int rnd = UnityEngine.Random.Range(0, 7);
 
-				br4 = setStt(clr, (Element.myState)(rnd + (int)Element.myState.N1));
+				placed = setStt(clr, (Element.myState)(rnd + (int)Element.myState.N1));
 
-				if (br4)
+				if (placed)
 				{
 					br--;
-					br3--;
+					numbersLeft--;
 				}
 
-				if (br3 == 0)
+				if (numbersLeft == 0)
 				{
 					break;
 				}
@@ -1767,22 +1767,22 @@ public class creator : MonoBehaviour
 				{
 					if (bStr && UnityEngine.Random.Range(0.1f, 1.1f) < 0.55f)
 					{
-						bool br5 = false;
+						bool placed = false;
 
 						if (UnityEngine.Random.Range(0.1f, 1.1f) < 0.55f)
 						{
-							br5 = setStt(clr, Element.myState.Str);
+							placed = setStt(clr, Element.myState.Str);
 						}
 						else if (posBall.x < N / 2)
 						{
-							br5 = setStt(clr, Element.myState.Left);
+							placed = setStt(clr, Element.myState.Left);
 						}
 						else
 						{
-							br5 = setStt(clr, Element.myState.Right);
+							placed = setStt(clr, Element.myState.Right);
 						}
 
-						if (br5)
+						if (placed)
 						{
 							hGQ++;
 							br--;
@@ -1790,21 +1790,21 @@ public class creator : MonoBehaviour
 					}
 					else
 					{
-						bool br5 = false;
+						bool placed = false;
 						if (UnityEngine.Random.Range(0.1f, 1.1f) < 0.55f)
 						{
-							br5 = setStt(clr, Element.myState.Col);
+							placed = setStt(clr, Element.myState.Col);
 						}
 						else if (posBall.y < M / 2)
 						{
-							br5 = setStt(clr, Element.myState.Up);
+							placed = setStt(clr, Element.myState.Up);
 						}
 						else
 						{
-							br5 = setStt(clr, Element.myState.Down);
+							placed = setStt(clr, Element.myState.Down);
 						}
 
-						if (br5)
+						if (placed)
 						{
 							hVQ++;
 							br--;
@@ -1813,58 +1813,58 @@ public class creator : MonoBehaviour
 				}
 				else if (UnityEngine.Random.Range(0.0f, 1.0f) > 0.75f)
 				{
-					bool br6 = false;
+					bool placed = false;
 
 					// Edge diagonals are chosen only when the ball is within distMin cells of a
-					// border. Otherwise br6 stays false and the pass places nothing.
+					// border. Otherwise placed stays false and the pass places nothing.
 					int distMin = 3;
 
 					if (posBall.x < distMin)
 					{
 						if (posBall.y < M / 2)
 						{
-							br6 = setStt(clr, Element.myState.UpL);
+							placed = setStt(clr, Element.myState.UpL);
 						}
 						else
 						{
-							br6 = setStt(clr, Element.myState.DownL);
+							placed = setStt(clr, Element.myState.DownL);
 						}
 					}
 					else if (posBall.x > N - distMin)
 					{
 						if (posBall.y < M / 2)
 						{
-							br6 = setStt(clr, Element.myState.UpR);
+							placed = setStt(clr, Element.myState.UpR);
 						}
 						else
 						{
-							br6 = setStt(clr, Element.myState.DownR);
+							placed = setStt(clr, Element.myState.DownR);
 						}
 					}
 					else if (posBall.y < distMin)
 					{
 						if (posBall.x < N / 2)
 						{
-							br6 = setStt(clr, Element.myState.UpL);
+							placed = setStt(clr, Element.myState.UpL);
 						}
 						else
 						{
-							br6 = setStt(clr, Element.myState.UpR);
+							placed = setStt(clr, Element.myState.UpR);
 						}
 					}
 					else if (posBall.y > M - distMin)
 					{
 						if (posBall.x < N / 2)
 						{
-							br6 = setStt(clr, Element.myState.DownL);
+							placed = setStt(clr, Element.myState.DownL);
 						}
 						else
 						{
-							br6 = setStt(clr, Element.myState.DownR);
+							placed = setStt(clr, Element.myState.DownR);
 						}
 					}
 
-					if (br6)
+					if (placed)
 					{
 						br--;
 					}

@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class moveField : MonoBehaviour
 {
-    private float mustBeZerro;
+    private float mustBeZero;
     private GameObject rpos;
-    public static bool complitedd;
+    public static bool completed;
     public static bool needMove = false;
     public static bool stopMove = false;
     
@@ -25,17 +25,17 @@ public class moveField : MonoBehaviour
         rpos = GameObject.Find("fieldCreator").GetComponent<creator>().getLastElem().GetComponent<Element>().getRightDown();
         // Average of the two x values; zero means they are symmetric about the origin, e.g. 3.0
         // and -3.0 give 0.
-        mustBeZerro = (rpos.transform.position.x + transform.position.x) / 2;
+        mustBeZero = (rpos.transform.position.x + transform.position.x) / 2;
 
-        if (Mathf.Abs(mustBeZerro) < 0.0001f)
+        if (Mathf.Abs(mustBeZero) < 0.0001f)
         {
             stopMove = true;
-            complitedd = true;
+            completed = true;
             return;
         }
 
         // Moves by half the offset each frame, so the error shrinks geometrically instead of
         // overshooting.
-        transform.position = new Vector3(transform.position.x - mustBeZerro / 2, transform.position.y, 0);
+        transform.position = new Vector3(transform.position.x - mustBeZero / 2, transform.position.y, 0);
     }
 }

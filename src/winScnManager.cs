@@ -18,7 +18,7 @@ public class winScnManager : MonoBehaviour {
 
 	private static GameObject ur, db, pr, vi, kb;
 	private GameObject posLng, cnv1, cnv2, cnv3, cnv4,cnv5, cnv6, cnv7, cnv8;
-	private GameObject b1, b2, b3, b4, bLng, bRes, bLev;
+	private GameObject bSnd, bRet, bHlp, bExit, bLng, bRes, bLev;
 	private Text tY, tN;
 	private bool canShowBtnLng = false;
 	/// <summary>
@@ -49,10 +49,10 @@ public class winScnManager : MonoBehaviour {
 		cnv7 = GameObject.Find("CanvasWinLelp3e");
 		cnv8 = GameObject.Find("CanvasWinLelp4e");
 		//---start
-		b1 = GameObject.Find("CanvasStartE/ButtonSnd");
-		b2 = GameObject.Find("CanvasStartE/ButtonRet");
-		b3 = GameObject.Find("CanvasStartE/ButtonHlp");
-		b4 = GameObject.Find("CanvasStartE/ButtonExit");
+		bSnd = GameObject.Find("CanvasStartE/ButtonSnd");
+		bRet = GameObject.Find("CanvasStartE/ButtonRet");
+		bHlp = GameObject.Find("CanvasStartE/ButtonHlp");
+		bExit = GameObject.Find("CanvasStartE/ButtonExit");
 		bLng = GameObject.Find("CanvasStartE/ButLang");
 		bRes = GameObject.Find("CanvasStartE/ButReset");
 		bLev = GameObject.Find("CanvasStartE/ButLevel");
@@ -224,10 +224,10 @@ public class winScnManager : MonoBehaviour {
     void setStartLangE() {
 		if (main.Lang == main.GameLang.EN) {
 			if (main.startTurnir || main.startFastGame) {
-				b2.GetComponent<Image>().sprite = engBRet_p;
+				bRet.GetComponent<Image>().sprite = engBRet_p;
 			}
 			else {
-				b2.GetComponent<Image>().sprite = engBRet_a;
+				bRet.GetComponent<Image>().sprite = engBRet_a;
 			}
 			if (main.fastGame) {
 				bLev.GetComponent<Image>().sprite = engBLev_a;
@@ -246,10 +246,10 @@ public class winScnManager : MonoBehaviour {
 		}
 		else {
 			if (main.startTurnir || main.startFastGame) {
-				b2.GetComponent<Image>().sprite = rusBRet_p;
+				bRet.GetComponent<Image>().sprite = rusBRet_p;
 			}
 			else {
-				b2.GetComponent<Image>().sprite = rusBRet_a;
+				bRet.GetComponent<Image>().sprite = rusBRet_a;
 			}
 			if (main.fastGame) {
 				bLev.GetComponent<Image>().sprite = rusBLev_a;
@@ -291,10 +291,10 @@ public class winScnManager : MonoBehaviour {
 			go.GetComponent<SpriteRenderer>().sortingOrder = 8;
 		GameObject.Find("CanvasStartE").GetComponent<Canvas>().sortingOrder = 9;
 
-		b1.SetActive(true);
-		b2.SetActive(true);
-		b3.SetActive(true);
-		b4.SetActive(true);
+		bSnd.SetActive(true);
+		bRet.SetActive(true);
+		bHlp.SetActive(true);
+		bExit.SetActive(true);
 		bRes.SetActive(true);
 		bLev.SetActive(true);
 
@@ -320,10 +320,10 @@ public class winScnManager : MonoBehaviour {
         main.cnFastGameCheat = 0;
         main.startTurnir = false;
 
-        b1.SetActive(false);
-        b2.SetActive(false);
-        b3.SetActive(false);
-        b4.SetActive(false);
+        bSnd.SetActive(false);
+        bRet.SetActive(false);
+        bHlp.SetActive(false);
+        bExit.SetActive(false);
         bLng.SetActive(false);
         bRes.SetActive(false);
         bLev.SetActive(false);

@@ -91,7 +91,7 @@ public class ScreenTests {
 		game.Do($"press toLevN {level}", 6);
 		var field = GameObject.Find("WorkFieldPos").transform;
 		var last = game.Cell(main.N - 1, main.M - 1);
-		Assert.True(moveField.complitedd);
+		Assert.True(moveField.completed);
 		Assert.InRange(last.getLeftUp().transform.position.y, -5, GameObject.Find("dnPosOfUp").transform.position.y);
 		Assert.InRange(last.getRightDown().transform.position.x + field.position.x, -0.001f, 0.001f);
 		Assert.InRange(last.getRightDown().transform.position.x, 0, World(width, 0).x + 0.003f);
