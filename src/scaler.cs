@@ -8,7 +8,6 @@ public class scaler : MonoBehaviour
     public static bool completed;
     public static bool completed1;
     private RuntimePlatform platform = Application.platform;
-    private float width;
     private float x1;
     private float y1;
 
@@ -16,8 +15,7 @@ public class scaler : MonoBehaviour
     {
         if (platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer)
         {
-            width = Screen.width;
-            x1 = Camera.main.ScreenToWorldPoint(new Vector3(width, 0, 0)).x;
+            x1 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
             y1 = GameObject.Find("dnPosOfUp").transform.position.y;
             // Pins this object's x to the left screen edge so scaling grows rightward toward x1.
             transform.position = new Vector3(Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x, transform.position.y, transform.position.z);
